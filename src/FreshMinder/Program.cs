@@ -33,6 +33,7 @@ namespace FreshMinder
                 if (RepairFilePermissions.Start())
                 {
                     Console.WriteLine("FERTIG:\nDie Berechtigungen wurden gesetzt.");
+                    return 0;
                 }
                 else
                 {

@@ -16,7 +16,8 @@ namespace Installer
             {
                 sucess = SetAcl.AddPermissionToDirectoryRecursively(FmInstPath.SystemAndUserDataPath) && sucess;
                 sucess = SetAcl.AddPermissionToDirectoryRecursively(FmInstPath.StateFilePath) && sucess;
-                sucess = SetAcl.AddPermissionsToDirectory(Path.GetTempPath()) && sucess;
+                // Nur der eigene Ordner im Temp-Verzeichnis, nicht das Temp-Verzeichnis des Administrators selbst
+                sucess = SetAcl.AddPermissionsToDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FreshMinder")).FullName) && sucess;
 
                 
                 sucess = SetAcl.AddPermissionsToFile(FmInstPath.LicenseFile) && sucess;

@@ -45,6 +45,7 @@ namespace FreshMinder.Tests
             Assert.Contains(FmInstPath.ImageFile1, log);
             Assert.Contains(FmInstPath.ImageFile2, log);
             Assert.Contains(FmInstPath.UserApplicationConfigFile, log);
+            Assert.DoesNotContain(" " + Path.GetTempPath() + " ", log);
         }
 
         [Fact]
