@@ -10,27 +10,27 @@ namespace Installer
         /// </summary>
         public static bool Start()
         {
-            bool sucess = true;
+            bool success = true;
 
             if(CsAdminCheck.HasAdminRights())
             {
-                sucess = SetAcl.AddPermissionToDirectoryRecursively(FmInstPath.SystemAndUserDataPath) && sucess;
-                sucess = SetAcl.AddPermissionToDirectoryRecursively(FmInstPath.StateFilePath) && sucess;
+                success = SetAcl.AddPermissionToDirectoryRecursively(FmInstPath.SystemAndUserDataPath) && success;
+                success = SetAcl.AddPermissionToDirectoryRecursively(FmInstPath.StateFilePath) && success;
                 // Nur der eigene Ordner im Temp-Verzeichnis, nicht das Temp-Verzeichnis des Administrators selbst
-                sucess = SetAcl.AddPermissionsToDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FreshMinder")).FullName) && sucess;
+                success = SetAcl.AddPermissionsToDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FreshMinder")).FullName) && success;
 
                 
-                sucess = SetAcl.AddPermissionsToFile(FmInstPath.LicenseFile) && sucess;
-                sucess = SetAcl.AddPermissionsToFile(FmInstPath.ImageFile1) && sucess;
-                sucess = SetAcl.AddPermissionsToFile(FmInstPath.ImageFile2) && sucess;
+                success = SetAcl.AddPermissionsToFile(FmInstPath.LicenseFile) && success;
+                success = SetAcl.AddPermissionsToFile(FmInstPath.ImageFile1) && success;
+                success = SetAcl.AddPermissionsToFile(FmInstPath.ImageFile2) && success;
                 
-                sucess = SetAcl.AddPermissionsToFile(FmInstPath.UserApplicationConfigFile) && sucess;
+                success = SetAcl.AddPermissionsToFile(FmInstPath.UserApplicationConfigFile) && success;
             }
             else
             {
-                sucess = false;
+                success = false;
             }
-            return sucess;
+            return success;
         }
     }
 }
