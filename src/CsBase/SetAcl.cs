@@ -172,12 +172,11 @@ namespace CsBase
         private static FileSystemAccessRule CreateFileSystemAccessRule()
         {
             // Using this instead of the "Everyone" string means we work on non-English systems
-            var fsRule = new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+            return new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null),
                 FileSystemRights.FullControl,
                 InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                 PropagationFlags.None,
                 AccessControlType.Allow);
-            return fsRule;
         }
 
         private static bool InheritPermissionsFromParent(FileInfo fi)
